@@ -86,6 +86,7 @@ namespace startfChartMenu.Tests
 		/// </summary>
 		string Fail(string handler)
 		{
+			int before = Lines().Length;
 			Task click = UiThread.Run(() =>
 			{
 				Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
@@ -93,7 +94,7 @@ namespace startfChartMenu.Tests
 			});
 			string shown = UiThread.CloseBox();
 			Assert.True(click.Wait(10000));
-			Assert.Empty(Lines());
+			Assert.Equal(before, Lines().Length);
 			return shown;
 		}
 
@@ -104,7 +105,6 @@ namespace startfChartMenu.Tests
 			Assert.Equal(kit + "//ESP8266Toolkit/NodeMCU-PyFlasher.exe  | cwd=" + kit + "/ESP8266Toolkit | HOME=" + home, Launch("mnuItem_esp_flasher_Click"));
 			Assert.Equal(kit + "//NClass/NClass.bat  | cwd=" + kit + "/NClass | HOME=" + home, Launch("mnuItem_nclass_Click"));
 
-			File.Delete(log);
 			File.Delete(kit + "/fChartCodeEditor.exe");
 			Assert.Equal(caption, Fail("mnuItem_fchartcode_Click"));
 		}
@@ -123,7 +123,6 @@ namespace startfChartMenu.Tests
 			Environment.SetEnvironmentVariable("PATH", kit + "/edge");
 			Assert.Equal(kit + "/edge/msedge.exe" + page, Launch("mnuItem_blockly_Click"));
 
-			File.Delete(log);
 			Environment.SetEnvironmentVariable("PATH", kit + "/NodeJS/App");
 			Assert.Equal(caption, Fail("mnuItem_blockly_Click"));
 		}
