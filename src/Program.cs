@@ -48,6 +48,7 @@ namespace startfChartMenu
 				// examined.
 				dummy = langreader.ReadLine();
 				text = langreader.ReadLine();
+				langreader.Close();
 
 				// A missing file or a missing second line makes text null or throws. The catch
 				// below then falls back to zh-Hant.
@@ -64,7 +65,6 @@ namespace startfChartMenu
 					// Any second line without either marker selects English.
 					cultureUI_lang = "en";
 				}
-				langreader.Close();
 
 			}
 			catch
@@ -399,7 +399,7 @@ namespace startfChartMenu
 				if (process.Id != current.Id)
 				{
 					//Make sure that the process is running from the exe file. 
-					if (Assembly.GetExecutingAssembly().Location.Replace("/", @"\") == current.MainModule.FileName)
+					if (Assembly.GetExecutingAssembly().Location.Replace("/", @"\") == process.MainModule.FileName)
 					{
 						//Return the other process instance.  
 						return process;
@@ -547,7 +547,7 @@ namespace startfChartMenu
 				string sourceName = "index";
 
 				Directory.SetCurrentDirectory(_AppStartPath);
-				Process.Start(chrome, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");				
+				Process.Start(chrome, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");				
 			}
 			catch
 			{
@@ -558,7 +558,7 @@ namespace startfChartMenu
 					string sourceName = "index";
 
 					Directory.SetCurrentDirectory(_AppStartPath);
-					Process.Start(msedge, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+					Process.Start(msedge, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 				}
 				catch
 				{
@@ -632,7 +632,7 @@ namespace startfChartMenu
 						ProcessStartInfo start = new ProcessStartInfo();
 
 						string currentFolder = _AppStartPath + @"\WinPython\scripts";
-						string command = "//B //Nologo " + _AppStartPath + @"\WinPython\scripts\thonny.vbs";
+						string command = "//B //Nologo \"" + _AppStartPath + @"\WinPython\scripts\thonny.vbs""";
 						start.WindowStyle = ProcessWindowStyle.Hidden;
 						start.FileName = "cscript";
 						start.WorkingDirectory = currentFolder;
@@ -711,7 +711,7 @@ namespace startfChartMenu
 				string sourceName = "index";
 
 				Directory.SetCurrentDirectory(_AppStartPath);
-				Process.Start(chrome,"file://" + _AppStartPath + "\\" + folderName + "\\" +  sourceName + language + ".html");
+				Process.Start(chrome,"\"file://" + _AppStartPath + "\\" + folderName + "\\" +  sourceName + language + ".html\"");
 			}
 			catch
 			{
@@ -722,7 +722,7 @@ namespace startfChartMenu
 					string sourceName = "index";
 
 					Directory.SetCurrentDirectory(_AppStartPath);
-					Process.Start(msedge, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+					Process.Start(msedge, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 				}
 				catch
 				{
@@ -740,7 +740,7 @@ namespace startfChartMenu
 				string sourceName = "indexJS";				
 
 				Directory.SetCurrentDirectory(_AppStartPath);
-				Process.Start(chrome, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+				Process.Start(chrome, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 			}
 			catch
 			{
@@ -751,7 +751,7 @@ namespace startfChartMenu
 					string sourceName = "indexJS";
 
 					Directory.SetCurrentDirectory(_AppStartPath);
-					Process.Start(msedge, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+					Process.Start(msedge, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 				}
 				catch
 				{
@@ -769,7 +769,7 @@ namespace startfChartMenu
 				string sourceName = "index";
 
 				Directory.SetCurrentDirectory(_AppStartPath);
-				Process.Start(chrome, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+				Process.Start(chrome, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 			}
 			catch
 			{
@@ -780,7 +780,7 @@ namespace startfChartMenu
 					string sourceName = "index";
 
 					Directory.SetCurrentDirectory(_AppStartPath);
-					Process.Start(msedge, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+					Process.Start(msedge, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 				}
 				catch
 				{
@@ -800,7 +800,7 @@ namespace startfChartMenu
 				string sourceName = "index";
 
 				Directory.SetCurrentDirectory(_AppStartPath);
-				Process.Start(chrome, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+				Process.Start(chrome, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 			}
 			catch
 			{
@@ -811,7 +811,7 @@ namespace startfChartMenu
 					string sourceName = "index";
 
 					Directory.SetCurrentDirectory(_AppStartPath);
-					Process.Start(msedge, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+					Process.Start(msedge, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 				}
 				catch
 				{
@@ -871,7 +871,7 @@ namespace startfChartMenu
 				string sourceName = "index";
 
 				Directory.SetCurrentDirectory(_AppStartPath);
-				Process.Start(chrome, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+				Process.Start(chrome, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 			}
 			catch
 			{
@@ -882,7 +882,7 @@ namespace startfChartMenu
 					string sourceName = "index";
 				
 					Directory.SetCurrentDirectory(_AppStartPath);
-					Process.Start(msedge, "file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html");
+					Process.Start(msedge, "\"file://" + _AppStartPath + "\\" + folderName + "\\" + sourceName + language + ".html\"");
 				}
 				catch
 				{

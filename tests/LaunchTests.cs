@@ -20,7 +20,9 @@ namespace startfChartMenu.Tests
 		static readonly string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
 		const string caption = "流程程式設計工具選單";
 
-		readonly string kit = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		// The folder's name holds a space, so a path in a started program's arguments must stay
+		// one argument.
+		readonly string kit = Path.Combine(Path.GetTempPath(), "my " + Path.GetRandomFileName());
 		readonly string log;
 		readonly string path = Environment.GetEnvironmentVariable("PATH");
 		readonly string home = Environment.GetEnvironmentVariable("HOME");
@@ -112,10 +114,9 @@ namespace startfChartMenu.Tests
 		[Fact]
 		public void PagesOpenInTheFirstBrowserFound()
 		{
-			// Set by an English start. Mono splits the arguments as a shell does, which drops the
-			// backslashes of the page's "\Blockly\index_en.html".
+			// Set by an English start.
 			Program.GetField("cultureUI_lang").SetValue(null, "en");
-			string page = " file://" + kit + "/Blocklyindex_en.html | cwd=" + kit + " | HOME=" + home;
+			string page = " 'file://" + kit + "/\\Blockly\\index_en.html' | cwd=" + kit + " | HOME=" + home;
 			Assert.Equal(stubs + "/bin/chrome.exe" + page, Launch("mnuItem_blockly_Click"));
 
 			Directory.CreateDirectory(kit + "/edge");
@@ -145,7 +146,7 @@ namespace startfChartMenu.Tests
 		{
 			FieldInfo menuType = Program.GetField("menuType");
 			menuType.SetValue(null, "7");
-			Assert.Equal(stubs + "/bin/cscript //B //Nologo " + kit + "/WinPythonscriptsthonny.vbs | cwd=" + kit + "/WinPython/scripts | HOME=" + home, Launch("mnuItem_jupyter_Click"));
+			Assert.Equal(stubs + "/bin/cscript //B //Nologo '" + kit + "/\\WinPython\\scripts\\thonny.vbs' | cwd=" + kit + "/WinPython/scripts | HOME=" + home, Launch("mnuItem_jupyter_Click"));
 			File.Delete(kit + "/WinPython/scripts/thonny.vbs");
 			Assert.Equal(kit + "//WinPython/scripts/thonny.bat  | cwd=" + kit + " | HOME=" + home, Launch("mnuItem_jupyter_Click"));
 			Assert.Equal(kit + "//WinPython/WinPython Interpreter.exe  | cwd=" + kit + " | HOME=" + home, Launch("mnuItem_repl_Click"));
