@@ -256,9 +256,9 @@ namespace startfChartMenu
 			}
 			else
 			{
-				ToolStripMenuItem mnuItem_mainBralyTitle = new ToolStripMenuItem();
-				mnuItem_mainBralyTitle.Text = Properties.Resources.submenu_blockly;
-				menu.Items.Add(mnuItem_mainBralyTitle);
+				ToolStripMenuItem mnuItem_mainBlocklyTitle = new ToolStripMenuItem();
+				mnuItem_mainBlocklyTitle.Text = Properties.Resources.submenu_blockly;
+				menu.Items.Add(mnuItem_mainBlocklyTitle);
 
 				// Edition 3 gets the JavaScript block page (indexJS). The other editions get the
 				// default index page.
@@ -267,20 +267,20 @@ namespace startfChartMenu
 					ToolStripMenuItem mnuItem_blockly2 = new ToolStripMenuItem();
 					mnuItem_blockly2.Text = Properties.Resources.mnuItem_blockly2Text;
 					mnuItem_blockly2.Click += new System.EventHandler(mnuItem_blockly2_Click);
-					mnuItem_mainBralyTitle.DropDownItems.Add(mnuItem_blockly2);
+					mnuItem_mainBlocklyTitle.DropDownItems.Add(mnuItem_blockly2);
 				}
 				else
 				{
 					ToolStripMenuItem mnuItem_blockly = new ToolStripMenuItem();
 					mnuItem_blockly.Text = Properties.Resources.mnuItem_blocklyText;
 					mnuItem_blockly.Click += new System.EventHandler(mnuItem_blockly_Click);
-					mnuItem_mainBralyTitle.DropDownItems.Add(mnuItem_blockly);
+					mnuItem_mainBlocklyTitle.DropDownItems.Add(mnuItem_blockly);
 				}
 
 				ToolStripMenuItem mnuItem_cake = new ToolStripMenuItem();
 				mnuItem_cake.Text = Properties.Resources.mnuItem_cakeText;
 				mnuItem_cake.Click += new System.EventHandler(mnuItem_cake_Click);
-				mnuItem_mainBralyTitle.DropDownItems.Add(mnuItem_cake);
+				mnuItem_mainBlocklyTitle.DropDownItems.Add(mnuItem_cake);
 			}
 			if (System.IO.Directory.Exists(_AppStartPath + "\\ESP8266Toolkit"))
 			{
