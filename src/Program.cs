@@ -41,12 +41,11 @@ namespace startfChartMenu
 			try
 			{
 				StreamReader langreader = new StreamReader(_AppStartPath + "LangSetting.ini");
-				string dummy;
 				string text;
 
 				// The first line of LangSetting.ini is skipped and only the second line is
 				// examined.
-				dummy = langreader.ReadLine();
+				langreader.ReadLine();
 				text = langreader.ReadLine();
 				langreader.Close();
 
@@ -88,7 +87,7 @@ namespace startfChartMenu
 			// Skips the first five lines so that the sixth line, read next, holds the edition.
 			for (int i = 1; i <= 5; i++)
 			{
-				menuType = reader.ReadLine();
+				reader.ReadLine();
 			}
 
 			menuType = reader.ReadLine();
