@@ -367,7 +367,7 @@ namespace startfChartMenu
 
 				notifyIcon1.MouseClick += new System.Windows.Forms.MouseEventHandler(MyClickHandler);
 
-				}
+			}
 			else
 			{
 				MessageBox.Show(Properties.Resources.main_MessageBoxShowError, Properties.Resources.notifyIcon1Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
